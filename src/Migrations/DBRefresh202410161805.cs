@@ -10,5 +10,12 @@ namespace LANBERO.SQL.Persistence.Web.Migrations
     [Migration("20241016201818_DBRefresh202410161805")]
     public partial class DBRefresh202410161805 : Migration
     {
+        protected override void Up(MigrationBuilder migrationBuilder)
+        {
+        }
+
+        protected override void Down(MigrationBuilder migrationBuilder)
+        {
+        }
     }
 }

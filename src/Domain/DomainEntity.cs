@@ -1,0 +1,6 @@
+namespace LANBERO.Domain.Common;
+
+public abstract class DomainEntity
+{
+    public int Id { get; set; }
+}

@@ -1,0 +1,46 @@
+using LANBERO.Application.Common;
+using LANBERO.Domain.Common;
+using LANBERO.SQL.Persistence.Web;
+using Microsoft.Data.Sqlite;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Builders;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace SQL.Persistence.Web.Tests;
+
+public class PersistenceTests
+{
+    public class Item : DomainEntity;
+
+    public class ItemConfiguration : IEntityTypeConfiguration<Item>
+    {
+        public void Configure(EntityTypeBuilder<Item> builder) => builder.ToTable("Items");
+    }
+
+    [Fact]
+    public async Task WebAppSavesAndReadsEntitiesThroughItsScopes()
+    {
+        using var connection = new SqliteConnection("DataSource=:memory:");
+        connection.Open();
+        var services = new ServiceCollection()
+            .AddMediatR(c => c.RegisterServicesFromAssemblyContaining<PersistenceTests>())
+            .AddPersistenceServices((config, options) =>
+            {
+                config.EntityAssemblies.Add(typeof(Item).Assembly);
+                options.UseSqlite(connection);
+            })
+            .BuildServiceProvider();
+        for (var i = 0; i < 2; i++)
+        {
+            using var scope = services.CreateScope();
+            scope.ServiceProvider.GetRequiredService<DbContextBase>().Database.EnsureCreated();
+            scope.ServiceProvider.GetRequiredService<IRepository<Item>>().Add(new Item());
+            await scope.ServiceProvider.GetRequiredService<IUnitOfWork>().SaveChangesAsync();
+        }
+
+        using var read = services.CreateScope();
+        Assert.Equal([1, 2], read.ServiceProvider.GetRequiredService<IRepository<Item>>().Query().Select(i => i.Id));
+        Assert.Equal("dbo", read.ServiceProvider.GetRequiredService<DbContextBase>().Model.GetDefaultSchema());
+    }
+}
