@@ -30,14 +30,12 @@ public static class DependencyInjection
         services.AddScoped(_ => config);
         services.AddScoped<DbContextOptions<DbContextBase>>(sp =>
         {
-            // The save hooks are resolved per scope, yet they are added to one builder shared by
-            // all scopes, so each new scope appends them again.
             var interceptors = sp.GetServices<ISaveChangesInterceptor>();
             if (interceptors != null && interceptors.Any())
             {
                 // AddInterceptors is skipped when no ISaveChangesInterceptor is registered, which
                 // leaves the options without interceptors.
-                optionsBuilder.AddInterceptors(interceptors);
+                return new DbContextOptionsBuilder<DbContextBase>(optionsBuilder.Options).AddInterceptors(interceptors).Options;
             }
 
             return optionsBuilder.Options;

@@ -3,6 +3,7 @@ using LANBERO.Domain.Common;
 using LANBERO.SQL.Persistence.Web;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Diagnostics;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
@@ -18,13 +19,26 @@ public class PersistenceTests
         public void Configure(EntityTypeBuilder<Item> builder) => builder.ToTable("Items");
     }
 
+    public class SaveCounter : SaveChangesInterceptor
+    {
+        public int Saves;
+
+        public override ValueTask<InterceptionResult<int>> SavingChangesAsync(DbContextEventData eventData, InterceptionResult<int> result, CancellationToken cancellationToken = default)
+        {
+            Saves++;
+            return base.SavingChangesAsync(eventData, result, cancellationToken);
+        }
+    }
+
     [Fact]
     public async Task WebAppSavesAndReadsEntitiesThroughItsScopes()
     {
         using var connection = new SqliteConnection("DataSource=:memory:");
         connection.Open();
+        var counter = new SaveCounter();
         var services = new ServiceCollection()
             .AddMediatR(c => c.RegisterServicesFromAssemblyContaining<PersistenceTests>())
+            .AddSingleton<ISaveChangesInterceptor>(counter)
             .AddPersistenceServices((config, options) =>
             {
                 config.EntityAssemblies.Add(typeof(Item).Assembly);
@@ -42,5 +56,6 @@ public class PersistenceTests
         using var read = services.CreateScope();
         Assert.Equal([1, 2], read.ServiceProvider.GetRequiredService<IRepository<Item>>().Query().Select(i => i.Id));
         Assert.Equal("dbo", read.ServiceProvider.GetRequiredService<DbContextBase>().Model.GetDefaultSchema());
+        Assert.Equal(2, counter.Saves);
     }
 }
