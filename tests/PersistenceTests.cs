@@ -4,7 +4,9 @@ using LANBERO.SQL.Persistence.Web;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Diagnostics;
+using Microsoft.EntityFrameworkCore.Infrastructure;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
+using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -57,5 +59,14 @@ public class PersistenceTests
         Assert.Equal([1, 2], read.ServiceProvider.GetRequiredService<IRepository<Item>>().Query().Select(i => i.Id));
         Assert.Equal("dbo", read.ServiceProvider.GetRequiredService<DbContextBase>().Model.GetDefaultSchema());
         Assert.Equal(2, counter.Saves);
+    }
+
+    [Fact]
+    public void DesignFactoryScriptsTheMigrationForTheConfiguredServer()
+    {
+        Environment.SetEnvironmentVariable("DESIGN_TIME_CONNECTION_STRING", "Server=localhost;Database=Design");
+        using var context = new SqlWebDesignContextFactory().CreateDbContext([]);
+        Assert.Equal("localhost", context.Database.GetDbConnection().DataSource);
+        Assert.Contains("'20241016201818_DBRefresh202410161805'", context.GetService<IMigrator>().GenerateScript());
     }
 }
