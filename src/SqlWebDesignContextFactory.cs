@@ -1,4 +1,3 @@
-using MediatR;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Design;
 using System.Reflection;
@@ -33,8 +32,7 @@ namespace LANBERO.SQL.Persistence.Web
             
             // No mediator is available at design time, so the context receives null and must
             // tolerate it while migrations run.
-            IMediator mediator = null;
-            return new DbContextBase(optionsBuilder.Options, config, mediator);
+            return new DbContextBase(optionsBuilder.Options, config, null);
         }
     }
 }
